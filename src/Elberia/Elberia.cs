@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Diagnostics;
 
-using MapLib.MapAddress;
+using static MapLib.MapAddress;
 using CMN;
 using MapLib;
 

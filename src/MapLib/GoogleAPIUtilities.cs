@@ -8,6 +8,11 @@ namespace MapLib
     {
         public const string KeyAPI = "YOUR_GOOGLE_API_KEY";
 
+        /// <summary>
+        /// The maps API's base address: appSettings "MapsApiUrl" of the program's .config, else Google's.
+        /// </summary>
+        public static string BaseUrl = System.Configuration.ConfigurationManager.AppSettings["MapsApiUrl"] ?? "https://maps.googleapis.com/maps/api/";
+
         public static string GetDistanceJSON(float lat1, float lng1, float lat2, float lng2, ref string err)
         {
             var url = "directions/json?";
@@ -36,7 +41,7 @@ namespace MapLib
         {
             try
             {
-                var url = string.Format("https://maps.googleapis.com/maps/api/geocode/json?address={0}&key={1}", address, KeyAPI);
+                var url = string.Format("{0}geocode/json?address={1}&key={2}", BaseUrl, address, KeyAPI);
                 using (System.Net.WebClient client = new System.Net.WebClient())
                 {
                     string downloadString = client.DownloadString(url);
@@ -68,7 +73,7 @@ namespace MapLib
             {
                 // urlData must already contain the query's '?', because the key is appended with
                 // '&'. Both GetDistanceJSON overloads end their path in "json?".
-                var url = string.Format("https://maps.googleapis.com/maps/api/{0}&key={1}", urlData, KeyAPI);
+                var url = string.Format("{0}{1}&key={2}", BaseUrl, urlData, KeyAPI);
                 using (System.Net.WebClient client = new System.Net.WebClient())
                 {
                     return client.DownloadString(url);

@@ -564,7 +564,8 @@ namespace MapLib
 
             public void Add(MapItem it)
             {
-                items_.Add(it);
+                // A line registers once a square, however many of its points fall in it.
+                if (!items_.Contains(it)) items_.Add(it);
             }
             public class SquareMap
             {

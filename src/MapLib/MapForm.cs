@@ -14,7 +14,7 @@ namespace MapLib
         /// tree, resize and scale events arriving then are ignored; it is only cleared at the end
         /// of the Load handler.
         /// </summary>
-        bool signalblock = false;
+        bool signalblock = true;
         Map map_ = new Map();        
         TreeView tree = null;
         /// <summary>

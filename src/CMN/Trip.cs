@@ -1,0 +1,6 @@
+namespace CMN {
+	//-------------------------------------------------------------=======
+	// A client's trip.
+	public class Trip:DBItem<Trip> {
+	}
+}

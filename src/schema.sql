@@ -1,0 +1,32 @@
+-- The tables that the CMN data classes read: County.cs (county, clients) and Office.cs (offices).
+CREATE DATABASE IF NOT EXISTS telbelia;
+CREATE DATABASE IF NOT EXISTS telbelia_ah;
+CREATE DATABASE IF NOT EXISTS telbelia_cl;
+
+CREATE TABLE IF NOT EXISTS telbelia.county (
+	id INT UNSIGNED NOT NULL AUTO_INCREMENT PRIMARY KEY,
+	name VARCHAR(100) NOT NULL DEFAULT '',
+	region VARCHAR(100) NOT NULL DEFAULT ''
+);
+
+CREATE TABLE IF NOT EXISTS telbelia.offices (
+	id INT UNSIGNED NOT NULL AUTO_INCREMENT PRIMARY KEY,
+	name VARCHAR(200) NOT NULL DEFAULT '',
+	type INT UNSIGNED NOT NULL DEFAULT 0,
+	comment TEXT,
+	address VARCHAR(200) NOT NULL DEFAULT '',
+	city VARCHAR(100) NOT NULL DEFAULT '',
+	state VARCHAR(20) NOT NULL DEFAULT '',
+	zip VARCHAR(20) NOT NULL DEFAULT '',
+	county INT UNSIGNED NOT NULL DEFAULT 0,
+	mapaddress VARCHAR(300),
+	altaddress TEXT
+);
+
+CREATE TABLE IF NOT EXISTS telbelia.clients (
+	ssn VARCHAR(20) NOT NULL,
+	county INT UNSIGNED NOT NULL DEFAULT 0,
+	r_county INT UNSIGNED NOT NULL DEFAULT 0
+);
+CREATE TABLE IF NOT EXISTS telbelia_ah.clients LIKE telbelia.clients;
+CREATE TABLE IF NOT EXISTS telbelia_cl.clients LIKE telbelia.clients;

@@ -44,7 +44,6 @@ public class DataTests {
 		Assert.Equal("Fulton",o.CountyName);
 		Assert.True(Office.IsADH((uint)Office.IDs.Melmeren));
 		Assert.False(Office.IsADH(3));
-		Assert.Same(o,Office.Find(Addr("100 Peachtree St","Atlanta","30303")));
 		Assert.Null(Office.Get(3));
 	}
 

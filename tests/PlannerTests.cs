@@ -47,7 +47,7 @@ public class PlannerTests {
 		foreach(RouteGroup g in new[] { pickup,dropOff }) {
 			Assert.Equal(6,g.Routes.Count);
 			Assert.Equal(16,g.Routes.Sum(r => r.Count));
-			Assert.All(g.Routes,r => Assert.Single(r.Stops.Where(s => s.Office==null)));
+			Assert.All(g.Routes,r => Assert.Single(r.Stops,s => s.Office==null));
 		}
 		Assert.All(pickup.Routes,r => Assert.IsType<Office>(r.Stops.Last().Address));
 		Assert.All(dropOff.Routes,r => Assert.IsType<Office>(r.Stops.First().Address));

@@ -7,6 +7,7 @@ public class GeoTests {
 	const string Oak="12 Oak St, Decatur, GA 30030";
 	const string Church="50 Church St, Marietta, GA 30060";
 	const string Unlisted="1 Nowhere Ln, Atlanta, GA 30303";
+	const string Unit="45 Pine Ave #2, Decatur, GA 30030";
 
 	[Fact]
 	public void MapAddressIsGeocoded() {
@@ -14,6 +15,7 @@ public class GeoTests {
 		Assert.Equal(33.7748,a.Position.Lat,4);
 		Assert.Equal(-84.2963,a.Position.Lng,4);
 		Assert.Null(new MapAddress("none",Unlisted).Position);
+		Assert.Equal(33.77,new MapAddress("Unit",Unit).Position.Lat,4);
 	}
 
 	[Fact]
@@ -31,6 +33,7 @@ public class GeoTests {
 		MapAddress.MapDistance d=MapAddress.MapDistance.Get(Oak,Church,true);
 		Assert.Equal(19.06,d.Distance,2);
 		Assert.Null(MapAddress.MapDistance.Get(Oak,Unlisted,true));
+		Assert.NotNull(MapAddress.MapDistance.Get(Unit,Church,true));
 		string url=GoogleAPIUtilities.BaseUrl;
 		GoogleAPIUtilities.BaseUrl="http://127.0.0.1:9/";
 		try {

@@ -64,6 +64,10 @@ public class MapTests {
 		Assert.Equal("Custom Lines:\n"+line.Title,map.GetTextOn(p));
 		Assert.Equal("12 Oak St, Decatur, GA 30030 - 50 Church St, Marietta, GA 30060",line.Title);
 		Assert.Empty(map.GetNearOn(new PointF(100,100),5));
+		Map.Square.SquareMap squares=new Map.Square.SquareMap();
+		squares.Add(line,map);
+		PointF taken=squares.GetSquare(p).Center;
+		Assert.DoesNotContain(taken,squares.FindEmpty(new PointF(taken.X-25,taken.Y-25),1).Select(s => s.Center));
 	}
 
 	[Fact]

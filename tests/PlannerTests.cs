@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Windows.Forms;
 
 using CMN;
 using MapLib;
@@ -26,6 +27,15 @@ public class PlannerTests {
 	// Each client goes to office 1 if it is one of the first five, else to office 2.
 	static List<RoutePoint> Morning(int riders) {
 		return Clients.Select((c,i) => Point(c,Office.Get(i<5 ? 1u : 2u),riders)).ToList();
+	}
+	// Runs the step, closing each message box that it shows.
+	static void Dismissing(System.Action step) {
+		using(Timer t=new Timer()) {
+			t.Interval=50;
+			t.Tick+=(s,e) => { foreach(Form f in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList()) f.Close(); };
+			t.Start();
+			step();
+		}
 	}
 	static StopPoint Stop(IAddress a,Office office,int count) {
 		StopPoint s=new StopPoint();
@@ -65,6 +75,21 @@ public class PlannerTests {
 		two[1].Trips.Add(new Trip());
 		g.Start(two,new List<Office> { Office.Get(1) });
 		Assert.Equal(2,g.Routes.Count);
+	}
+
+	[Fact]
+	public void PointsAndOfficesWithNoDistanceAreLeftOut() {
+		Office nowhere=new Office();
+		nowhere.StreetAddress="1 Nowhere Ln";
+		nowhere.City="Atlanta";
+		nowhere.State="GA";
+		nowhere.Zip="30303";
+		List<RoutePoint> points=Morning(1).Take(1).ToList();
+		points.Add(Point(Addr("1 Nowhere Ln","Atlanta","30303"),Office.Get(1),1));
+		points.Add(Point(Clients[1],nowhere,1));
+		RouteGroup g=new RouteGroup(RouteGroup.Type.Pickup,"");
+		Dismissing(() => g.Start(points,new List<Office> { Office.Get(1),nowhere }));
+		Assert.Equal(new IAddress[] { Clients[0],Office.Get(1) },g.Routes.Single().Stops.Select(s => s.Address));
 	}
 
 	[Fact]

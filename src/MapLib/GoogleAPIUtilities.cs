@@ -31,8 +31,8 @@ namespace MapLib
         public static string GetDistanceJSON(string address1, string address2, ref string err)
         {
             var url = "distancematrix/json?units=imperial&";
-            url += string.Format("origins={0}",address1);
-            url += string.Format("&destinations={0}", address2);
+            url += string.Format("origins={0}",Uri.EscapeDataString(address1));
+            url += string.Format("&destinations={0}", Uri.EscapeDataString(address2));
             return GetJSON(url, ref err);
         }
 
@@ -41,7 +41,7 @@ namespace MapLib
         {
             try
             {
-                var url = string.Format("{0}geocode/json?address={1}&key={2}", BaseUrl, address, KeyAPI);
+                var url = string.Format("{0}geocode/json?address={1}&key={2}", BaseUrl, Uri.EscapeDataString(address), KeyAPI);
                 using (System.Net.WebClient client = new System.Net.WebClient())
                 {
                     string downloadString = client.DownloadString(url);

@@ -107,12 +107,12 @@ namespace MapLib
         public void MoveTo(float mouseX, float mouseY, Rectangle client, float scale)
         {
             client_ = client;
+            // Pic2Img reads the scale still in force, so the image point under the mouse in the
+            // view as drawn becomes the new center.
+            mCenter_ = Pic2Img(mouseX, mouseY);
+
             // The scale arrives as a percentage, so 150 becomes 1.5.
             scale_ = scale / 100f;
-
-            // Pic2Img reads the client and scale stored just above, so the image point under the
-            // mouse in the updated view becomes the new center.
-            mCenter_ = Pic2Img(mouseX, mouseY);
         }
 
         public PointF Center { get { return mCenter_; } }
@@ -138,6 +138,7 @@ namespace MapLib
                     squares_.Add(it, this);
                 }
                 layers_[key].Draw(g2, this);
+                g2.Dispose();
 
                 // Layer bitmaps are drawn unscaled at the origin, so they must be the client size
                 // given to InitLayers.
@@ -511,6 +512,7 @@ namespace MapLib
                     new Pen(clr_, 2 * map.ItemScale);
 
                 gr.DrawLine(pen, p1, p2);
+                pen.Dispose();
 
                 map.DrawedAt(this, p1, p2);
 
@@ -531,8 +533,8 @@ namespace MapLib
             public const int size_ = 25;
             Point point_ = new Point();
             public PointF Center { get { 
-                    // 12 is size_ / 2 rounded down, measured from the stored grid point.
-                    return new PointF(point_.X + 12, point_.Y + 12); } }
+                    // The stored grid point is the centre: SquarePlace rounds to the nearest one.
+                    return new PointF(point_.X, point_.Y); } }
 
             public string Text
             {
@@ -584,7 +586,7 @@ namespace MapLib
                     {
                         var x = (int)(mid.X + r * size_ * Math.Cos(a));
                         var y = (int)(mid.Y + r * size_ * Math.Sin(a));
-                        var sq = Get(x, y);
+                        var sq = GetSquare(new PointF(x, y));
                         if (sq != null) continue;
 
                         var pt = SquarePlace(new PointF(x, y));

@@ -291,6 +291,7 @@ namespace MapLib
             var g = Graphics.FromImage(pic.Image);
             g.Clear(Color.Transparent);
             map_.Draw(g);
+            g.Dispose();
 
             if (path == null)
             {
@@ -300,7 +301,8 @@ namespace MapLib
             {                
                 // With a path, only that region is repainted. Update then paints at once instead
                 // of waiting for the message loop.
-                pic.Invalidate(new Region(path));
+                using (var region = new Region(path))
+                    pic.Invalidate(region);
             }            
             pic.Update();
         }

@@ -96,9 +96,10 @@ namespace MapLib {
 					IAddress pa=(type_==Type.DropOff ? t.DropOff : t.Pickup);
 					IAddress do_=(type_==Type.DropOff ? t.Pickup : t.DropOff);
 					// Only points whose office end is this office get a starting route office,
-					// client, office.
-					if(do_==om) {
+					// client, office; none when the office or the point has no distances.
+					if(do_==om && Offices.ContainsKey(om)) {
 						StopPoint sp=AddPoint(om,pa,t.Trips.Count);
+						if(sp==null) continue;
 						Route R=new Route();
 						R.Stops.Add(Offices[om]);
 						R.Stops.Add(sp);

@@ -126,5 +126,11 @@ public class PlannerTests {
 		Elberia.Route c=Elberia.Route.Combine(r,r);
 		Assert.Equal(6,c.Stops.Count);
 		Assert.Equal(8,c.Count);
+		Elberia.Point.Points.Clear();
+		Elberia.Route.Routes.Clear();
+		Elberia.Point.Add(Office.Get(1),new List<RoutePoint> { Point(Addr("1 Nowhere Ln","Atlanta","30303"),Office.Get(1),1) });
+		Elberia.Point.MakeDistances();
+		Elberia.Route.Start();
+		Assert.Equal(0,Elberia.Route.Routes.Single().Distance);
 	}
 }

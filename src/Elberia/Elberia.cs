@@ -29,7 +29,8 @@ namespace Elberia {
 			distances_[i1+"-"+i2]=dist;
 		}
 		public static double GetDistance(int i1, int i2) {
-			// Throws if the pair was never set, which happens when a map lookup failed.
+			// Throws if the pair was never set; MakeDistances sets every pair, -1 where the map
+			// has no distance.
 			return distances_[i1+"-"+i2];
 		}
 		public static void Add(Office office,List<RoutePoint> points) {
@@ -55,6 +56,10 @@ namespace Elberia {
 					MapDistance md=MapDistance.Get(Points[i].Address.MapAddress,Points[j].Address.MapAddress,true);
 					if(md!=null) {
 						SetDistance(i,j,(float)md.Distance);
+					}
+					else {
+						// No distance known: -1, as StopPoint.Distance gives.
+						SetDistance(i,j,-1);
 					}
 				}
 			}

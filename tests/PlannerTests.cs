@@ -14,6 +14,8 @@ public class PlannerTests {
 		Addr("12 Oak St","Decatur","30030"),Addr("45 Pine Ave","Decatur","30030"),Addr("300 Elm Rd","East Point","30344"),
 		Addr("78 Maple Dr","College Park","30337"),Addr("9 Cedar Ln","Tucker","30084"),Addr("15 Birch St","Kennesaw","30144"),
 		Addr("88 Walnut Dr","Acworth","30101"),Addr("210 Spruce Rd","Smyrna","30080")};
+	// An address that the maps stand-in does not know.
+	static readonly SimpleAddress Nowhere=Addr("1 Nowhere Ln","Atlanta","30303");
 
 	public PlannerTests() { Load(); }
 
@@ -85,7 +87,7 @@ public class PlannerTests {
 		nowhere.State="GA";
 		nowhere.Zip="30303";
 		List<RoutePoint> points=Morning(1).Take(1).ToList();
-		points.Add(Point(Addr("1 Nowhere Ln","Atlanta","30303"),Office.Get(1),1));
+		points.Add(Point(Nowhere,Office.Get(1),1));
 		points.Add(Point(Clients[1],nowhere,1));
 		RouteGroup g=new RouteGroup(RouteGroup.Type.Pickup,"");
 		Dismissing(() => g.Start(points,new List<Office> { Office.Get(1),nowhere }));
@@ -128,7 +130,7 @@ public class PlannerTests {
 		Assert.Equal(8,c.Count);
 		Elberia.Point.Points.Clear();
 		Elberia.Route.Routes.Clear();
-		Elberia.Point.Add(Office.Get(1),new List<RoutePoint> { Point(Addr("1 Nowhere Ln","Atlanta","30303"),Office.Get(1),1) });
+		Elberia.Point.Add(Office.Get(1),new List<RoutePoint> { Point(Nowhere,Office.Get(1),1) });
 		Elberia.Point.MakeDistances();
 		Elberia.Route.Start();
 		Assert.Equal(0,Elberia.Route.Routes.Single().Distance);

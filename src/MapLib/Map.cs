@@ -586,10 +586,10 @@ namespace MapLib
                     {
                         var x = (int)(mid.X + r * size_ * Math.Cos(a));
                         var y = (int)(mid.Y + r * size_ * Math.Sin(a));
-                        var sq = GetSquare(new PointF(x, y));
+                        var pt = SquarePlace(new PointF(x, y));
+                        var sq = Get(pt.X, pt.Y);
                         if (sq != null) continue;
 
-                        var pt = SquarePlace(new PointF(x, y));
                         sqs.Add(new Square(pt.X, pt.Y));
                     }
 
@@ -611,7 +611,7 @@ namespace MapLib
                     {
                         for (int y = mid.Y - rr * size_; y <= mid.Y + rr * size_; y += size_)
                         {
-                            var sq = Get(x, y);
+                            var sq = Get(pt.X, pt.Y);
                             if (sq == null || sq.items_.Count == 0) continue;
                             // рисунок ищем
                             foreach (var it in sq.items_)

@@ -611,7 +611,7 @@ namespace MapLib
                     {
                         for (int y = mid.Y - rr * size_; y <= mid.Y + rr * size_; y += size_)
                         {
-                            var sq = Get(pt.X, pt.Y);
+                            var sq = Get(x, y);
                             if (sq == null || sq.items_.Count == 0) continue;
                             // рисунок ищем
                             foreach (var it in sq.items_)

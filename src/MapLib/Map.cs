@@ -600,8 +600,8 @@ namespace MapLib
                     var items = new List<MapItem>();
                     // The radius is rounded up to whole squares. A radius of 30 scans 2 squares
                     // each way.
-                    var rr = (int)(radius / 25);
-                    if (radius % 25 != 0) rr++;
+                    var rr = (int)(radius / size_);
+                    if (radius % size_ != 0) rr++;
 
                     var mid = SquarePlace(p);
 

@@ -272,7 +272,7 @@ namespace MapLib
             if (udScale.Value >= 200)
                 udScale.Value -= 100;
             else
-                if (udScale.Value > 25)
+                if (udScale.Value > udScale.Minimum)
                     udScale.Value = Math.Max(udScale.Minimum, udScale.Value / 2);
             Reset();
         }

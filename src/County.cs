@@ -15,7 +15,7 @@ public class County:DBItem<County> {
 			LoadADHCounties();
 		}
 		// Clients with no county on record give 0.
-		return (uint)(adhCounties_.ContainsKey(ssn) ? adhCounties_[ssn] : 0);
+		return adhCounties_.ContainsKey(ssn) ? adhCounties_[ssn] : 0;
 	}
 	private static void LoadADHCounties() {
 		adhCounties_=new Dictionary<string,uint>();

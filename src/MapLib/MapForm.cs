@@ -139,7 +139,7 @@ namespace MapLib
         public void AddLeftControl(Control c)
         {
             // The first control fills the empty starting row, and each later one gets a new row.
-            var cEnd = tblLeft.GetControlFromPosition(0, tblLeft.RowCount - 1) as Control;
+            var cEnd = tblLeft.GetControlFromPosition(0, tblLeft.RowCount - 1);
             if (cEnd != null)
                 tblLeft.RowCount++;
 

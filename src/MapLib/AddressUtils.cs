@@ -92,21 +92,19 @@ namespace MapLib
 		//----------------------------------------------------------------------
 		//
 		public static string FullAddress(IAddress addr) {
-			string result=
+			return
 				string.Format("{0} {1}, {2} {3}",
 					addr.StreetAddress,
 					addr.City,
 					addr.State,
 					addr.Zip);
-			return result;
 		}
 		//----------------------------------------------------------------------
 		//
 		public static string ZipSortKey(IAddress addr) {
 			// "Road " becomes "Rd." with no trailing space, so the next word is joined to it.
 			string streetAddress=addr.StreetAddress.Replace("East ","E ").Replace("Drive ","Dr. ").Replace("Road ","Rd.");
-			string result=string.Format("{0} {1}",addr.Zip,streetAddress);
-			return result;
+			return string.Format("{0} {1}",addr.Zip,streetAddress);
 		}
 		//----------------------------------------------------------------------
 		//

@@ -163,8 +163,7 @@ namespace MapLib
         public PointF MapToPicture(MapPosition mapPoint)
         {
             var imgPoint = Map2Img(mapPoint);
-            var pt = Img2Pic(imgPoint);
-            return pt;
+            return Img2Pic(imgPoint);
         }
         private PointF Img2Pic(PointF p)
         {

@@ -80,8 +80,7 @@ namespace MapLib {
 			get { 
 				// Alternates may be separated by semicolons or line breaks; empty entries are
 				// dropped.
-				string[] aa=AlternateAddresses.Split(new string[]{";","\r","\n"},StringSplitOptions.RemoveEmptyEntries);
-				return aa;
+				return AlternateAddresses.Split(new string[]{";","\r","\n"},StringSplitOptions.RemoveEmptyEntries);
 			}
 		}
 		public bool FindAlternate(string s) {

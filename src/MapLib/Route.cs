@@ -10,9 +10,8 @@ namespace MapLib {
 		// Properties
 		public string Title {
 			get { 
-				string s=string.Format("Stops: {0}, Count:{1}, Distance/Time:{2}",
+				return string.Format("Stops: {0}, Count:{1}, Distance/Time:{2}",
 					Stops.Count,Count,Math.Round(FullDistance));
-				return s;
 			}
 		}
 		public string Text {

@@ -5,7 +5,7 @@ using Xunit;
 
 using static TestData;
 
-// Jobs 7 (address rules), 8 (offices) and 9 (counties).
+// Address rules, offices and counties.
 public class DataTests {
 	public DataTests() { Load(); }
 

@@ -2,7 +2,7 @@ using MapLib;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
-// Jobs 3 (geocoding) and 4 (road distances), through the maps stand-in serving example/places.txt.
+// Geocoding and road distances, through the maps stand-in serving example/places.txt.
 public class GeoTests {
 	const string Oak="12 Oak St, Decatur, GA 30030";
 	const string Church="50 Church St, Marietta, GA 30060";

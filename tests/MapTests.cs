@@ -9,7 +9,7 @@ using Xunit;
 
 using static TestData;
 
-// Jobs 1 (the map window, under xvfb-run) and 2 (drawing and picking).
+// The map window (under xvfb-run), and drawing and picking on the map.
 public class MapTests {
 	class Marker:Map.AddressMapItem {
 		public int Drawn=0;

@@ -8,7 +8,7 @@ using Xunit;
 
 using static TestData;
 
-// Jobs 5 (route planning) and 6 (the Elberia planner), over the example's offices and clients.
+// Route planning and the Elberia planner, over the example's offices and clients.
 public class PlannerTests {
 	static readonly SimpleAddress[] Clients={
 		Addr("12 Oak St","Decatur","30030"),Addr("45 Pine Ave","Decatur","30030"),Addr("300 Elm Rd","East Point","30344"),
